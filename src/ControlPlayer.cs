@@ -485,6 +485,7 @@ public class ControlPlayer : MonoBehaviour
 
         #endregion
 
+        MoveByKeyboard();
         // apply horizontal speed smoothing it. dont really do this with Lerp. Use SmoothDamp or something that provides more control
         var smoothedMovementFactor = _controller.isGrounded ? groundDamping : inAirDamping; // how fast do we change direction?
         // Lerp toward the target speed. With groundDamping 20 at 60 fps the factor is 20/60 ≈
