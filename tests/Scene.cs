@@ -5,11 +5,9 @@ using System.Linq;
 using Prime31;
 using UnityEngine;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
 /// Builds the objects of a level the way the game's scenes join them, through the host side of the
-/// engine stand-in. Tags are the encoded strings the scripts compare against.
+/// engine stand-in. Tags are the encoded strings the scripts compare against. The example uses it too.
 /// </summary>
 static class Scene
 {
