@@ -154,7 +154,7 @@ namespace UnityEngine
 		internal static void Simulate(float dt)
 		{
 			List<Collider2D> live = Collider2D.Live(AllLayers).ToList();
-			foreach (Rigidbody2D body in live.Select(c => c.gameObject).Distinct().Select(g => g.GetComponent<Rigidbody2D>()).ToList())
+			foreach (Rigidbody2D body in PlayerLoop.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).ToList())
 				if (body != null && !body.isKinematic)
 					Fall(body, live, dt);
 
