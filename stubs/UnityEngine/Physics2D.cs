@@ -87,8 +87,8 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		const int AllLayers = ~0;
-		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+		static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
@@ -164,11 +164,20 @@ namespace UnityEngine
 					if (live[i].gameObject != live[j].gameObject && (live[i].isTrigger || live[j].isTrigger) && live[i].Overlaps(live[j]))
 						now.Add((live[i], live[j]));
 			foreach ((Collider2D a, Collider2D b) in now)
-				Notify(a, b, touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
-			foreach ((Collider2D a, Collider2D b) in touching)
-				if (!now.Contains((a, b)))
+				if (a.IsLive && b.IsLive)
+					Notify(a, b, touching.Add((a, b)) ? "OnTriggerEnter2D" : "OnTriggerStay2D");
+			foreach ((Collider2D a, Collider2D b) in touching.ToList())
+				if (!now.Contains((a, b)) && touching.Remove((a, b)))
 					Notify(a, b, "OnTriggerExit2D");
-			touching = now;
+		}
+
+		// A deactivated object's contacts end at once (the other side is told), so a pooled object used
+		// again touches anew.
+		internal static void Drop(GameObject go)
+		{
+			foreach ((Collider2D a, Collider2D b) in touching.ToList())
+				if ((a.gameObject == go || b.gameObject == go) && touching.Remove((a, b)))
+					Send(a.gameObject == go ? b.gameObject : a.gameObject, "OnTriggerExit2D", a.gameObject == go ? a : b);
 		}
 
 		// Gravity, velocity, and landing on the top of the first solid collider it overlaps.
