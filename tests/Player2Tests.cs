@@ -36,10 +36,12 @@ public class Player2Tests
 		PlayerLoop.Step(F);
 		Assert.True(C(p).ignoreMoveByCRC); Assert.True(p.transform.position.y > y);
 		Assert.Equal(p.transform.position.y - 0.1f, Scene.map2.groudnPlayer1.transform.position.y, 4);
-		PlayerLoop.Run(0.05f);
+		PlayerLoop.Run(0.6f);
 		Assert.Equal(2, Scene.map2.curDoor); Assert.False(GameContext.isReady); Assert.False(C(p).ignoreMoveByCRC);
 		Assert.Equal(-1.95f, Scene.map2.groudnPlayer1.transform.position.y);
 		Assert.Equal(H("eDcEAg=="), p.GetComponent<Animator>().stateHash);
+		Scene.joystick.axis = Vector2.zero; PlayerLoop.Run(1f);
+		Assert.Equal(-1.95f, p.transform.position.y, 3);
 	}
 
 	[Theory] // 11: 45..130 moves right, -130..-45 left; up and down do not move sideways

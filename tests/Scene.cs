@@ -110,7 +110,8 @@ static class Scene
 		GameObject p = Prefab("Player", TagPlayer);
 		p.AddComponent<SpriteRenderer>();
 		p.AddComponent<Animator>();
-		Box(p, 0.5f, 1f, true);
+		// On level 2 the scripts place the player by his feet and the floors by their tops.
+		Box(p, 0.5f, 1f, true).offset = new Vector2(0, level == 2 ? 0.5f : 0);
 		CharacterController2D cc = p.AddComponent<CharacterController2D>();
 		cc.platformMask = 1 << Ground;
 		cc.oneWayPlatformMask = 1 << OneWay;
@@ -205,8 +206,9 @@ static class Scene
 		if (level == 2)
 		{
 			map2 = control.AddComponent<GamePlayControlMap2>();
-			map2.groudnPlayer1 = Solid(0, -2.45f, 10, 1);
+			map2.groudnPlayer1 = Solid(0, -1.95f, 10, 1);
 			map2.groudnPlayer2 = Solid(0, -4, 10, 1);
+			map2.groudnPlayer1.GetComponent<BoxCollider2D>().offset = map2.groudnPlayer2.GetComponent<BoxCollider2D>().offset = new Vector2(0, -0.5f);
 			map2.boxDestroyBulletBot = Trigger("BoxBot", 0, -1.5f);
 			map2.boxDestroyBulletMid = Trigger("BoxMid", 0, -1);
 			map2.bgCorridor = Make("Corridor", 0, 0).transform;
@@ -237,7 +239,7 @@ static class Scene
 		gm.curLevel = level;
 		gm.lives = lives;
 		gm.player = PlayerPrefab(level);
-		gm.posPlayerBorn = Make("Born", level == 2 ? 0 : -3, -1).transform;
+		gm.posPlayerBorn = Make("Born", level == 2 ? 0 : -3, level == 2 ? -1.95f : -1).transform;
 		gm.objectPooling = pool;
 		gm.sfp = cam;
 		gm.joystick = joystick;
