@@ -53,9 +53,7 @@ namespace Prime31
 			}
 			else
 			{
-				RaycastHit2D sideHit = new RaycastHit2D();
 				RaycastHit2D groundHit = new RaycastHit2D();
-				bool hitSide = false;
 				bool hitGround = false;
 
 				// Sideways: stop at the nearest platform face in the way.
@@ -75,14 +73,10 @@ namespace Prime31
 						if (dx > 0f && cMin.x >= max.x - skinWidth && cMin.x < max.x + dx)
 						{
 							dx = Mathf.Max(0f, cMin.x - max.x);
-							sideHit = new RaycastHit2D { collider = col, point = new Vector2(cMin.x, (min.y + max.y) / 2f), normal = new Vector2(-1f, 0f), distance = dx };
-							hitSide = true;
 						}
 						else if (dx < 0f && cMax.x <= min.x + skinWidth && cMax.x > min.x + dx)
 						{
 							dx = Mathf.Min(0f, cMax.x - min.x);
-							sideHit = new RaycastHit2D { collider = col, point = new Vector2(cMax.x, (min.y + max.y) / 2f), normal = new Vector2(1f, 0f), distance = -dx };
-							hitSide = true;
 						}
 					}
 					deltaMovement.x = dx;
@@ -127,13 +121,8 @@ namespace Prime31
 				}
 				transform.position = transform.position + new Vector3(0f, deltaMovement.y, deltaMovement.z);
 
-				if (onControllerCollidedEvent != null)
-				{
-					if (hitSide)
-						onControllerCollidedEvent(sideHit);
-					if (hitGround)
-						onControllerCollidedEvent(groundHit);
-				}
+				if (hitGround && onControllerCollidedEvent != null)
+					onControllerCollidedEvent(groundHit);
 			}
 
 			Vector3 moved = transform.position - start;

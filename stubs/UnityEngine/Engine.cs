@@ -88,7 +88,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public Color color = new Color(1, 1, 1, 1);
 	}
 
 	// The renderer's part: OnBecameVisible and OnBecameInvisible as objects enter and leave the

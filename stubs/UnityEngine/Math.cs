@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's math types (Vector2, Vector3, Quaternion, Mathf, Random, Color):
+// Stand-in for UnityEngine's math types (Vector2, Vector3, Quaternion, Mathf, Random):
 // only the members the game scripts and the other stand-ins call. Rotations are about z alone.
 using System;
 
@@ -23,17 +23,11 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
-		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-		public override bool Equals(object o) => o is Vector2 v && v == this;
-		public override int GetHashCode() => HashCode.Combine(x, y);
 
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-		public override string ToString() => $"({x:F2}, {y:F2})";
 	}
 
 	public struct Vector3
@@ -41,13 +35,11 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 down => new Vector3(0, -1, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 
@@ -56,9 +48,7 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -66,7 +56,6 @@ namespace UnityEngine
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
@@ -163,12 +152,5 @@ namespace UnityEngine
 		// The upper bound is left out, as in Unity.
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-	}
-
-	public struct Color
-	{
-		public float r, g, b, a;
-
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	}
 }
