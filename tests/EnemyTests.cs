@@ -240,6 +240,7 @@ public class EnemyTests
 
 	[Theory] // 17: a runner leaves only at the bound it runs into
 	[InlineData(RL, 1f, true)] [InlineData(RR, 1f, false)] [InlineData(RR, -4.6f, true)] [InlineData(RL, -4.6f, false)]
+	[InlineData(RL, 0f, true)] // spawned already in the bound: Start subscribes before the first physics
 	public void RunnerBounds(string tag, float x, bool removed)
 	{
 		Scene.Level(1);

@@ -244,7 +244,7 @@ public class PlayerLevelTests
 		Assert.True(p.transform.position.y > 0.5f);
 	}
 
-	[Fact] // job 10: the shot capsule drops its R pickup, a seen SuportPlayer box its S pickup once; touching sets the weapon
+	[Fact] // job 10: the shot capsule drops its R pickup pushed left; the player's own bullet opens a SuportPlayer box, its pickup lands and stays, walking to it sets the weapon
 	public void WeaponPickups()
 	{
 		GameObject p = Scene.Level(1);
@@ -252,15 +252,26 @@ public class PlayerLevelTests
 		Step();
 		Hit(p, Item);
 		Hit(Clones("Capsule")[0], Scene.TagBulletPlayer);
-		GameObject r = Clones("Pickup1").Single();
-		Assert.True(r.GetComponent<BulletExtra>().isForceLeft && Clones("Capsule").Length == 0);
-		r.transform.position = p.transform.position;
-		Step();
-		Assert.True(GameContext.isBulletR && r == null);
-		Assert.Equal(1, ShootBox(1, 2, false, 2));
-		Clones("Pickup4")[0].transform.position = p.transform.position;
-		Step();
-		Assert.True(GameContext.isBulletS);
+		Assert.True(Clones("Pickup1").Single().GetComponent<BulletExtra>().isForceLeft && Clones("Capsule").Length == 0);
+		GameObject b = Scene.Make("Sup", 0, -1);
+		b.AddComponent<Animator>();
+		Scene.Box(b, 0.5f, 0.5f, true);
+		SuportPlayer s = b.AddComponent<SuportPlayer>();
+		s.type = 2;
+		s.isBulletS = true;
+		s.bulletS = Scene.PickupPrefab(4);
+		ControlPlayer c = p.GetComponent<ControlPlayer>();
+		c.isFire = true;
+		Scene.joystick.axis = Vector2.right;
+		PlayerLoop.Run(1.5f);
+		c.isFire = false;
+		Scene.joystick.axis = Vector2.zero;
+		float x = Clones("Pickup4").Single().transform.position.x;
+		PlayerLoop.Run(1);
+		Assert.Equal(x, Clones("Pickup4")[0].transform.position.x);
+		Scene.joystick.axis = Vector2.right;
+		PlayerLoop.Run(3);
+		Assert.True(GameContext.isBulletS && !GameContext.isBulletR && Clones("Pickup4").Length == 0);
 	}
 
 	[Theory] // SuportPlayer: type 2 releases on any hit, other types only once open (IsOpen)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's 2D physics as plain geometry, no solver: colliders are axis-aligned
 // boxes scaled by the absolute world scale; queries, trigger enter/stay/exit, and bodies that fall,
-// take forces and land on the top of a solid collider. Not the engine itself.
+// take forces and land on the top of a solid collider, where they come to rest at once (the engine's
+// ground friction stops them; there is no solver here). Not the engine itself.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -180,7 +181,7 @@ namespace UnityEngine
 					Send(a.gameObject == go ? b.gameObject : a.gameObject, "OnTriggerExit2D", a.gameObject == go ? a : b);
 		}
 
-		// Gravity, velocity, and landing on the top of the first solid collider it overlaps.
+		// Gravity, velocity, and landing on the top of the first solid collider it overlaps: a landed body rests.
 		static void Fall(Rigidbody2D body, List<Collider2D> live, float dt)
 		{
 			body.velocity += new Vector2(0, -9.81f) * body.gravityScale * dt;
@@ -194,7 +195,7 @@ namespace UnityEngine
 					if (touches)
 					{
 						body.transform.position += new Vector3(0, other.Max.y - own.Min.y, 0);
-						body.velocity = new Vector2(body.velocity.x, 0);
+						body.velocity = Vector2.zero;
 					}
 					bool resting = touches || (Math.Abs(own.Min.y - other.Max.y) < 1e-3f && own.Min.x < other.Max.x && other.Min.x < own.Max.x);
 					if (!resting)

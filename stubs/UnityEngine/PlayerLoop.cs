@@ -46,13 +46,13 @@ namespace UnityEngine
 		{
 			frameCount++;
 			Time.Advance(deltaTime);
-			Physics2D.Simulate(deltaTime);
 			foreach (MonoBehaviour mb in Live().Where(m => !m.started).ToList())
 				if (Runs(mb) && !mb.started)
 				{
 					mb.started = true;
 					mb.Send("Start");
 				}
+			Physics2D.Simulate(deltaTime);
 			foreach (MonoBehaviour mb in Live().Where(m => m.started).ToList())
 				if (Runs(mb))
 					mb.Send("Update");
