@@ -23,10 +23,10 @@ public class PlayerLevelTests
 
 	static int Hash(GameObject p) => p.GetComponent<Animator>().stateHash;
 
-	// A SuportPlayer box holding an S pickup at (x, 0); returns the pickups out after a player bullet hits it.
-	static int ShootBox(int type, float x, bool open, int shots = 1)
+	// A SuportPlayer box holding an S pickup at (x, y).
+	static SuportPlayer SupBox(int type, float x, float y)
 	{
-		GameObject b = Scene.Make("Sup", x, 0);
+		GameObject b = Scene.Make("Sup", x, y);
 		b.SetActive(false);
 		b.AddComponent<Animator>();
 		b.AddComponent<SpriteRenderer>();
@@ -36,14 +36,18 @@ public class PlayerLevelTests
 		s.isBulletS = true;
 		s.bulletS = Scene.PickupPrefab(4);
 		b.SetActive(true);
+		return s;
+	}
+
+	// Returns the pickups out of a box at (x, 0) after a player bullet hits it.
+	static int ShootBox(int type, float x, bool open)
+	{
+		SuportPlayer s = SupBox(type, x, 0);
 		Step();
 		if (open)
 			s.IsOpen();
-		for (int i = 0; i < shots; i++)
-		{
-			Scene.Trigger(Scene.TagBulletPlayer, x, 0);
-			Step();
-		}
+		Scene.Trigger(Scene.TagBulletPlayer, x, 0);
+		Step();
 		return Scene.Active("Pickup4");
 	}
 
@@ -253,13 +257,7 @@ public class PlayerLevelTests
 		Hit(p, Item);
 		Hit(Clones("Capsule")[0], Scene.TagBulletPlayer);
 		Assert.True(Clones("Pickup1").Single().GetComponent<BulletExtra>().isForceLeft && Clones("Capsule").Length == 0);
-		GameObject b = Scene.Make("Sup", 0, -1);
-		b.AddComponent<Animator>();
-		Scene.Box(b, 0.5f, 0.5f, true);
-		SuportPlayer s = b.AddComponent<SuportPlayer>();
-		s.type = 2;
-		s.isBulletS = true;
-		s.bulletS = Scene.PickupPrefab(4);
+		SupBox(2, 0, -1);
 		ControlPlayer c = p.GetComponent<ControlPlayer>();
 		c.isFire = true;
 		Scene.joystick.axis = Vector2.right;
