@@ -570,6 +570,10 @@ public class ControlPlayer : MonoBehaviour
                 {
 
                     GameObject objBullSpawed = op.GetPooledBullet(2);
+                    if (objBullSpawed == null)
+                    {
+                        continue;
+                    }
                     objBullSpawed.transform.position = arrPostBulletS[i].position;
                     objBullSpawed.transform.rotation = arrPostBulletS[i].rotation;
                     SetMoveBullet(objBullSpawed);
@@ -956,8 +960,8 @@ public class ControlPlayer : MonoBehaviour
 
     /// <summary>
     /// Waits 0.5 s for the death animation, then removes the controller and the Rigidbody2D so the
-    /// body stops. After 1 more second it takes a life and destroys the player. Update still calls
-    /// _controller after its removal, until the object itself is destroyed.
+    /// body stops, and turns this script off so Update no longer uses the removed controller. After
+    /// 1 more second it takes a life and destroys the player.
     /// </summary>
     private IEnumerator delayDie()
     {
@@ -966,6 +970,7 @@ public class ControlPlayer : MonoBehaviour
         normalizedHorizontalSpeed = 0f;
         Destroy(_controller);
         Destroy(myRigid);
+        enabled = false;
         yield return new WaitForSeconds(1f);
         GameManager.Instance.MinusLife();
         Destroy(gameObject);
@@ -1250,6 +1255,11 @@ public class ControlPlayer : MonoBehaviour
         isDown = false;
         isRigh = false;
 
+        if (onWater)
+        {
+            isLan = false;
+        }
+
         if (canMove)
         {
             normalizedHorizontalSpeed = -1;
@@ -1355,7 +1365,7 @@ public class ControlPlayer : MonoBehaviour
         isLeft = false;
         isDown = false;
 
-        if (!onWater)
+        if (onWater)
         {
             isLan = false;
         }

@@ -294,6 +294,9 @@ public class ControlPlayer2 : MonoBehaviour
 				SoundManager.current.PlaySound (SoundManager.current.clipPlayerFireBulletS);
 				for (int i = 0; i < arrPostBulletS.Length; i++) {
 					GameObject objBull = op.GetPooledBullet(2);
+					if (objBull == null) {
+						continue;
+					}
 					objBull.transform.position = arrPostBulletS [i].position;
 					objBull.transform.rotation = arrPostBulletS [i].rotation;
 					SetMoveBullet (objBull);
@@ -635,7 +638,9 @@ public class ControlPlayer2 : MonoBehaviour
 
 	void On_JoystickMoveEnd(MovingJoystick move)
 	{
-		boxDestroyBullet.SetActive (false);
+		if (boxDestroyBullet != null) {
+			boxDestroyBullet.SetActive (false);
+		}
 		if (isRight) {
 			isRight = false;
 		}

@@ -152,9 +152,10 @@ public class EnemyMap2 : MonoBehaviour
 				
 			} else {
 				fireRate = 1.0f;
-				// Unlike the bullet branch, the bomb is used without a null check on the pool
-				// result.
 				GameObject bomb = op.GetPooledBombEnemy ();
+				if (bomb == null) {
+					return;
+				}
 				bomb.transform.position = transform.position;
 				bomb.transform.rotation = Quaternion.identity;
 				bomb.SetActive (true);

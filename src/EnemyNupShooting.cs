@@ -27,6 +27,7 @@ public class EnemyNupShooting : MonoBehaviour
 	private float nextFire;
 	private int count;
 	private bool isLeft;
+	private bool isDie;
 
 	void Awake ()
 	{
@@ -96,6 +97,9 @@ public class EnemyNupShooting : MonoBehaviour
 		// The hitbox is on only while shooting, so the enemy can be hit only during an attack.
 		myBox.enabled = true;
 		GameObject obj = op.GetPooledBulletEnemy ();
+		if (obj == null) {
+			return;
+		}
 
 		obj.transform.position = posBullet.position;
 		obj.transform.rotation = Quaternion.identity;
@@ -111,6 +115,9 @@ public class EnemyNupShooting : MonoBehaviour
 	{
 		myBox.enabled = true;
 		GameObject obj = op.GetPooledBulletEnemy ();
+		if (obj == null) {
+			return;
+		}
 		
 		obj.transform.position = posBullet.position;
 		obj.transform.rotation = Quaternion.identity;
@@ -214,6 +221,11 @@ public class EnemyNupShooting : MonoBehaviour
 
 	void Die ()
 	{
+		// A second hit or OnDestroyObj during the death hop is ignored.
+		if (isDie) {
+			return;
+		}
+		isDie = true;
 		ScoreManager.current.AddScore (score);
 		SoundManager.current.PlaySound (SoundManager.current.clipEnemyDie);
 		anim.Play (Animator.StringToHash (EncryptManager.getInstance ().decode ("VywELVQhVw==")));

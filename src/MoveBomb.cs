@@ -49,7 +49,11 @@ public class MoveBomb : MonoBehaviour
     {
         actionDestroy = (sender, param) =>
         {
-            DestroyBomb();
+            // A bomb whose parent is already off has nothing to reset.
+            if (gameObject.activeInHierarchy)
+            {
+                DestroyBomb();
+            }
         };
 
         EventDispatcher.Instance.RegisterListener(EventID.OnDestroyObj, actionDestroy);

@@ -5,18 +5,18 @@ public class RotateAroundObj : MonoBehaviour {
 	public Transform objAround;
 	public float speed=20;
 	public static bool rotateNow=false;
+	private Vector3 startPos;
 	void Start () {
-	
+		startPos = transform.position;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		// Lerp between points 0.5 apart moves the object by roughly 0.5 * deltaTime * 3 each
-		// frame, a small frame-rate-dependent drift rather than a bob.
+		// Bobs between 0.25 above and 0.25 below where it started.
 		if (rotateNow) {
-			Vector3 v= new Vector3(transform.position.x,transform.position.y+0.25f,0);
-			Vector3 v1= new Vector3(transform.position.x,transform.position.y-0.25f,0);
-			transform.position=Vector3.Lerp(v,v1,Time.deltaTime*3);
+			Vector3 v= new Vector3(transform.position.x,startPos.y+0.25f,0);
+			Vector3 v1= new Vector3(transform.position.x,startPos.y-0.25f,0);
+			transform.position=Vector3.Lerp(v,v1,(Mathf.Sin(Time.time*3)+1)/2);
 		}
 		
 	}

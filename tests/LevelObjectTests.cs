@@ -39,7 +39,7 @@ public class LevelObjectTests
 		Assert.True(ahead != null);
 	}
 
-	// 22: orbits until GetAngle reads 90, then stops nudged +0.13 and RotateAroundObj starts to drift
+	// 22: orbits until GetAngle reads 90, then stops nudged +0.13 and RotateAroundObj bobs 0.25 about its start
 	[Fact]
 	public void MoveAroundObjStopsAt90AndStartsRotateAroundObj()
 	{
@@ -58,7 +58,9 @@ public class LevelObjectTests
 		Assert.Equal(90, (int)m.getAngle.angle);
 		Assert.InRange(o.transform.position.x, 0.12f, 0.131f);
 		Assert.Equal(1f, o.transform.position.y, 3);
-		Assert.True(other.position.y > 0);
+		float[] ys = Enumerable.Range(0, 120).Select(i => { Steps(1); return other.position.y; }).ToArray();
+		Assert.InRange(ys.Min(), -0.25f, -0.2f);
+		Assert.InRange(ys.Max(), 0.2f, 0.25f);
 	}
 
 	// 23: the capsule's sine path: x advances 3/s bobbing 1.2 in y, or (isAxisY) y rises 1.5/s swaying 2 in x

@@ -16,6 +16,7 @@ public class Player2Tests
 	public void StickMovesShockwavesClimbs()
 	{
 		GameObject p = Scene.Level(2);
+		Scene.map2.boxDestroyBulletBot = null;
 		PlayerLoop.Run(2.1f);
 		Assert.True(GameContext.isReady);
 		Scene.joystick.axis = Vector2.right; PlayerLoop.Run(0.5f);
@@ -23,6 +24,9 @@ public class Player2Tests
 		Assert.True(x > 0.5f); Assert.Equal(1, p.transform.localScale.x);
 		Scene.joystick.axis = Vector2.left; PlayerLoop.Run(0.5f);
 		Assert.True(p.transform.position.x < x - 0.5f); Assert.Equal(-1, p.transform.localScale.x);
+		Scene.joystick.axis = Vector2.zero; PlayerLoop.Run(0.5f);
+		x = p.transform.position.x; PlayerLoop.Run(0.2f);
+		Assert.Equal(x, p.transform.position.x, 3);
 		Scene.joystick.axis = Vector2.up; C(p).isFire = true; Input.SetKey(KeyCode.A, true);
 		PlayerLoop.Run(0.2f);
 		Assert.Equal(H("YSoGEVs/UzQM"), p.GetComponent<Animator>().stateHash);
@@ -80,14 +84,15 @@ public class Player2Tests
 		Assert.Equal(2, Scene.Active("Bullet"));
 	}
 
-	[Fact] // 12: firing from an empty pool is ignored
-	public void FireFromEmptyPool()
+	[Theory] // 12: firing from an empty pool is ignored, the S spread too
+	[InlineData(false, "fire")] [InlineData(true, "fireS")]
+	public void FireFromEmptyPool(bool s, string clip)
 	{
 		GameObject p = Scene.Level(2, 3, 0);
 		PlayerLoop.Run(0.5f);
-		C(p).isFire = true;
+		GameContext.isBulletS = s; C(p).isFire = true;
 		Assert.DoesNotContain("Exception", Scene.Log(() => PlayerLoop.Run(0.5f)));
-		Assert.Equal("fire", Scene.audio.clip.name);
+		Assert.Equal(clip, Scene.audio.clip.name);
 	}
 
 	[Fact] // 12: at door 6 bullets fly straight up at the prefab's speed

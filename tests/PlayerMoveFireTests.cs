@@ -179,6 +179,10 @@ public class PlayerMoveFireTests
 		string log = Scene.Log(() => Run(0.4f));
 		Assert.Equal(2, Scene.Active("Bullet"));
 		Assert.DoesNotContain("Exception", log);
+		GameContext.isBulletS = true;
+		log = Scene.Log(() => Run(0.4f));
+		Assert.Equal(2, Scene.Active("BulletM"));
+		Assert.DoesNotContain("Exception", log);
 	}
 
 	// Job 5: water swims, down dives (enemy bullets and keyboard left ignored), leaving water ends it.
@@ -199,6 +203,22 @@ public class PlayerMoveFireTests
 		Input.SetKey(KeyCode.LeftArrow, false); Stick(90); Run(1);
 		Assert.True(Pos(p).x > -1.7f);
 		Assert.Equal(H("YDcH"), State(p));
+	}
+
+	// Job 5: an up diagonal in water ends the dive, so an enemy bullet kills again.
+	[Theory]
+	[InlineData(45)]
+	[InlineData(-45)]
+	public void WaterUpDiagonalEndsDive(float deg)
+	{
+		GameObject p = Start().gameObject;
+		Scene.Trigger(Scene.TagWater, -3, -1, 6, 2);
+		Run(2.5f);
+		Stick(180); Run(0.1f);
+		Stick(deg); Run(0.1f);
+		Scene.Trigger(Scene.TagBulletEnemy, Pos(p).x, -1, 0.2f, 0.2f);
+		Run(0.1f);
+		Assert.True(GameContext.playerDie);
 	}
 
 	// Issue example: a bullet fired left twice from the same pool still flies left.
