@@ -762,6 +762,10 @@ public class ControlPlayer : MonoBehaviour
         Vector3 curTrans = posBullet.position;
         
         GameObject objBull = op.GetPooledBullet(3);
+        if (objBull == null)
+        {
+            yield break;
+        }
         posSpawL2 = posBullet.transform.position;
 
         objBull.transform.position = posBullet.position;
@@ -771,6 +775,10 @@ public class ControlPlayer : MonoBehaviour
         
         yield return new WaitForSeconds(0.08f);
         GameObject objBull2 = op.GetPooledBullet(3);
+        if (objBull2 == null)
+        {
+            yield break;
+        }
 
         objBull2.transform.position = posSpawL2;
         objBull2.transform.rotation = posBullet.rotation;

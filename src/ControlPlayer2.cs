@@ -314,11 +314,17 @@ public class ControlPlayer2 : MonoBehaviour
 	IEnumerator SpawBulletL()
 	{
 		GameObject objBull = op.GetPooledBulletL();
+		if (objBull == null) {
+			yield break;
+		}
 		objBull.transform.position = posBullet.position;
 		objBull.SetActive (true);
 		SetMoveBulletL (objBull);
 		yield return new WaitForSeconds (0.08f);
 		GameObject objBull2 = op.GetPooledBulletL();
+		if (objBull2 == null) {
+			yield break;
+		}
 		objBull2.transform.position = posBullet.position;
 		objBull2.SetActive (true);
 		SetMoveBulletL (objBull2);

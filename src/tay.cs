@@ -339,6 +339,10 @@ public class tay : MonoBehaviour {
 				// Interval is refreshed only when a shot is actually taken while isReady is true.
 				nextTime = Time.time + fireRate;
 				GameObject bullet=op.GetPooledBulletBoss3();
+				if(bullet==null)
+				{
+					return;
+				}
 				// Spawns at the tip segment but aims from the arm's pivot towards the player.
 				bullet.transform.position = tay5.transform.position;
 				bullet.transform.rotation = Quaternion.identity;
