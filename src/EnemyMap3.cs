@@ -68,7 +68,7 @@ public class EnemyMap3 : MonoBehaviour {
 	}
 	public void SpawBullet(){
 		// The bullet is told the y of posBulletMove to travel along.
-		GameObject bulletObj = (GameObject)Instantiate (bullet, posBullet.position, Quaternion.identity);
+		GameObject bulletObj = Instantiate (bullet, posBullet.position, Quaternion.identity);
 		bulletObj.GetComponent<BulletEnemyMap3> ().posY = posBulletMove.position.y;
 		StartCoroutine (delayIdle ());
 	}

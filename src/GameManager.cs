@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void SpawPlayer (Vector3 pos) {
-		staticPlayer = (GameObject)Instantiate (player, pos, Quaternion.identity);
+		staticPlayer = Instantiate (player, pos, Quaternion.identity);
 		// On level 2, ControlPlayer2 sets isReady itself two seconds after spawning.
 		if (curLevel != 2) {
 			GameContext.isReady = true;

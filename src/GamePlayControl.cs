@@ -41,7 +41,7 @@ public class GamePlayControl : MonoBehaviour {
 	}
 
 	GameObject SpawEnemy (Vector3 pos) {
-		return (GameObject)Instantiate (enemyRunner, pos, Quaternion.identity);
+		return Instantiate (enemyRunner, pos, Quaternion.identity);
 	}
 
 	public void SpawEnemBaloRight (int i) {
@@ -57,7 +57,7 @@ public class GamePlayControl : MonoBehaviour {
 	/// type 1 to 6 picks the capsule's pickup in SpawItemPower's order: R, M, L, S, F, B.
 	/// </summary>
 	public void SpawItemPowerBullet (int type, int i) {
-		GameObject item = (GameObject)Instantiate (itemPower, posItemPower [i].position, Quaternion.identity);
+		GameObject item = Instantiate (itemPower, posItemPower [i].position, Quaternion.identity);
 		SpawItemPower sip = item.GetComponent<SpawItemPower> ();
 		sip.isBulletR = type == 1;
 		sip.isBulletM = type == 2;

@@ -38,7 +38,7 @@ public class ObjecPooling : MonoBehaviour {
 	List<GameObject> CreatePool (GameObject prefab, int amount) {
 		List<GameObject> list = new List<GameObject> ();
 		for (int i = 0; i < amount; i++) {
-			GameObject obj = (GameObject)Instantiate (prefab);
+			GameObject obj = Instantiate (prefab);
 			obj.SetActive (false);
 			list.Add (obj);
 		}

@@ -23,17 +23,17 @@ public class SpawItemPower : MonoBehaviour {
 	public void SpawExtraBullet () {
 
 		if (isBulletR) {
-			item = (GameObject)Instantiate (bulletR, transform.position, Quaternion.identity);
+			item = Instantiate (bulletR, transform.position, Quaternion.identity);
 		} else if (isBulletM) {
-			item = (GameObject)Instantiate (bulletM, transform.position, Quaternion.identity);
+			item = Instantiate (bulletM, transform.position, Quaternion.identity);
 		} else if (isBulletS) {
-			item = (GameObject)Instantiate (bulletS, transform.position, Quaternion.identity);
+			item = Instantiate (bulletS, transform.position, Quaternion.identity);
 		} else if (isBulletL) {
-			item = (GameObject)Instantiate (bulletL, transform.position, Quaternion.identity);
+			item = Instantiate (bulletL, transform.position, Quaternion.identity);
 		} else if (isBulletF) {
-			item = (GameObject)Instantiate (bulletF, transform.position, Quaternion.identity);
+			item = Instantiate (bulletF, transform.position, Quaternion.identity);
 		} else if (isBulletB) {
-			item = (GameObject)Instantiate (bulletB, transform.position, Quaternion.identity);
+			item = Instantiate (bulletB, transform.position, Quaternion.identity);
 		}
 		// If no flag is set, item is still null on the first call, or still holds the item from an
 		// earlier call.

@@ -58,17 +58,17 @@ public class SuportPlayer : MonoBehaviour {
 		// Checked in order R, M, S, L, F, B, so only the first true flag spawns; with none set,
 		// item stays null and the next line throws.
 		if (isBulletR) {
-			item=Instantiate(bulletR,transform.position,Quaternion.identity)as GameObject;
+			item=Instantiate(bulletR,transform.position,Quaternion.identity);
 		} else if (isBulletM) {
-			item=Instantiate(bulletM,transform.position,Quaternion.identity)as GameObject;
+			item=Instantiate(bulletM,transform.position,Quaternion.identity);
 		}else if (isBulletS) {
-			item=Instantiate(bulletS,transform.position,Quaternion.identity)as GameObject;
+			item=Instantiate(bulletS,transform.position,Quaternion.identity);
 		}else if (isBulletL) {
-			item=Instantiate(bulletL,transform.position,Quaternion.identity)as GameObject;
+			item=Instantiate(bulletL,transform.position,Quaternion.identity);
 		}else if (isBulletF) {
-			item=Instantiate(bulletF,transform.position,Quaternion.identity)as GameObject;
+			item=Instantiate(bulletF,transform.position,Quaternion.identity);
 		}else if (isBulletB) {
-			item=Instantiate(bulletB,transform.position,Quaternion.identity)as GameObject;
+			item=Instantiate(bulletB,transform.position,Quaternion.identity);
 		}
 		BulletExtra be=item.GetComponent<BulletExtra> ();
 
