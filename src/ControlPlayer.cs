@@ -759,8 +759,6 @@ public class ControlPlayer : MonoBehaviour
     /// </summary>
     private IEnumerator SpawBulletL()
     {
-        Vector3 curTrans = posBullet.position;
-        
         GameObject objBull = op.GetPooledBullet(3);
         if (objBull == null)
         {

@@ -6,8 +6,6 @@ public class MoveToPos : MonoBehaviour
 
     public Transform posRight;
 
-    private bool flag;
-
     public bool isMoveLeft;
 
     private GameObject player;

@@ -79,7 +79,6 @@ public class PlayerShooting : MonoBehaviour {
 	{
 		Bullet objBullScript = objBull.GetComponent<Bullet>();
 		Vector3 difference = target - posBullet.position;
-		float rotationZ = Mathf.Atan2 (difference.x, difference.y) * Mathf.Rad2Deg;
 		objBull.transform.rotation = Quaternion.LookRotation(Vector3.forward,difference);
 		objBullScript.vectorMove = Vector3.up;
 	}

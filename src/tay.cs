@@ -315,11 +315,9 @@ public class tay : MonoBehaviour {
 	{
 		Vector3 dir = player.transform.position - transform.position;
 		if (!isRightHand) {
-			Quaternion q = Quaternion.LookRotation (Vector3.forward, new Vector3 (dir.x, dir.y, dir.z));
-			transform.rotation = q;
+			transform.rotation = Quaternion.LookRotation (Vector3.forward, dir);
 		} else {
-			Quaternion q = Quaternion.LookRotation (Vector3.forward, new Vector3 (dir.x, dir.y, dir.z));
-			transform.rotation = q;
+			transform.rotation = Quaternion.LookRotation (Vector3.forward, dir);
 		}
 	}
 	// Update is called once per frame
