@@ -43,7 +43,7 @@ public class ControlPlayer : MonoBehaviour
     private bool canMove;
     private float nextFire;
     private GameObject objBullSpawed;
-    private bool isIrgnoreOneway;
+    private bool isIgnoreOneway;
     private Bullet _bullScript;
     private Vector3 posSpawL2;
     private bool isEndAnimDie;
@@ -403,7 +403,7 @@ public class ControlPlayer : MonoBehaviour
         else
         {
             jumping = true;
-            if (isJump && !GameContext.playerDie && !isIrgnoreOneway)
+            if (isJump && !GameContext.playerDie && !isIgnoreOneway)
             {
                 _animator.Play(Animator.StringToHash(EncryptManager.getInstance().decode("eDcEAg==")));
             }
@@ -616,11 +616,11 @@ public class ControlPlayer : MonoBehaviour
                 {
 
                     // The Prime31 controller clears this flag after a move, so it only affects the
-                    // next move call. isIrgnoreOneway keeps the jump animation from replacing the
+                    // next move call. isIgnoreOneway keeps the jump animation from replacing the
                     // drop animation in Update.
                     _controller.ignoreOneWayPlatformsThisFrame = true;
                     _animator.Play(Animator.StringToHash(EncryptManager.getInstance().decode("eyUHHUItfSwMJVEx")));
-                    isIrgnoreOneway = true;
+                    isIgnoreOneway = true;
                 }
             }
             else
@@ -641,7 +641,7 @@ public class ControlPlayer : MonoBehaviour
     {
         isJump = false;
         needJump = false;
-        isIrgnoreOneway = false;
+        isIgnoreOneway = false;
     }
 
     /// <summary>

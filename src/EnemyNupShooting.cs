@@ -231,10 +231,10 @@ public class EnemyNupShooting : MonoBehaviour
 		anim.Play (Animator.StringToHash (EncryptManager.getInstance ().decode ("VywELVQhVw==")));
 		// The death hop goes to the spawn point plus (0.3, 0.5), not to the current position, and
 		// z is set to 1. It lasts 0.15 s.
-		LeanTween.moveLocal (gameObject, new Vector3 (_position.x + 0.3f, _position.y + 0.5f, 1), 0.15f).setOnComplete (MoveComplet);
+		LeanTween.moveLocal (gameObject, new Vector3 (_position.x + 0.3f, _position.y + 0.5f, 1), 0.15f).setOnComplete (MoveComplete);
 	}
        
-	void MoveComplet ()
+	void MoveComplete ()
 	{
 		Instantiate (effDestroy, gameObject.transform.position, Quaternion.identity);
 		Destroy (gameObject);

@@ -230,10 +230,10 @@ public class EnemyRunner : MonoBehaviour
 		ScoreManager.current.AddScore (score);
 		SoundManager.current.PlaySound (SoundManager.current.clipEnemyDie);
 		_animator.Play (Animator.StringToHash (EncryptManager.getInstance ().decode ("VywELVQhVw==")));
-		LeanTween.move (gameObject, new Vector3 (transform.position.x + 0.5f, transform.position.y + 1.2f, transform.position.z), 0.1f).setOnComplete (MoveComplet);
+		LeanTween.move (gameObject, new Vector3 (transform.position.x + 0.5f, transform.position.y + 1.2f, transform.position.z), 0.1f).setOnComplete (MoveComplete);
 	}
        
-	void MoveComplet ()
+	void MoveComplete ()
 	{
 		Instantiate (effDestroy, gameObject.transform.position, Quaternion.identity);
 		Destroy (gameObject);

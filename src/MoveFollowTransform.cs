@@ -22,7 +22,7 @@ public class MoveFollowTransform : MonoBehaviour
     {
         actionDestroy = (sender, param) =>
         {
-            OnDetroyObject();
+            OnDestroyObject();
         };
 
         EventDispatcher.Instance.RegisterListener(EventID.OnDestroyObj, actionDestroy);
@@ -120,7 +120,7 @@ public class MoveFollowTransform : MonoBehaviour
 
 
 
-    private void OnDetroyObject()
+    private void OnDestroyObject()
     {
         DestroyObjLan();
     }

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class PlaySound : MonoBehaviour {
     private AudioSource _as;
-    public static PlaySound curent;
+    public static PlaySound current;
     private bool soundEnabled;
 
     void Awake()
     {
         // The last instance to wake becomes the shared one.
-        curent = this;
+        current = this;
         _as = GetComponent<AudioSource>();
     }
 

@@ -21,6 +21,6 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	public void PlaySound (AudioClip clip) {
 		// global:: because this method has the class's name.
-		global::PlaySound.curent.playSound (clip);
+		global::PlaySound.current.playSound (clip);
 	}
 }

@@ -360,13 +360,13 @@ public class tay : MonoBehaviour {
 	/// </summary>
 	public void DestroyHand()
 	{
-		DestroyOBj (gameObject);
-		DestroyOBj (tay2);
-		DestroyOBj (tay3);
-		DestroyOBj (tay4);
-		DestroyOBj (tay5);
+		DestroyObj (gameObject);
+		DestroyObj (tay2);
+		DestroyObj (tay3);
+		DestroyObj (tay4);
+		DestroyObj (tay5);
 	}
-	void DestroyOBj(GameObject obj)
+	void DestroyObj(GameObject obj)
 	{
 		Instantiate (effDestroy, obj.transform.position, Quaternion.identity);
 		Destroy (obj);

@@ -290,7 +290,7 @@ public class LevelObjectTests
 		SoundManager.current.PlaySound(SoundManager.current.clipEnemyDie);
 		Assert.Equal(plays, Scene.audio.isPlaying);
 		Assert.Equal(plays ? "enemyDie" : null, Scene.audio.clip?.name);
-		PlaySound.curent.muteSound();
+		PlaySound.current.muteSound();
 		Assert.False(Scene.audio.isPlaying);
 	}
 
