@@ -117,8 +117,8 @@ public class EnemyMap2 : MonoBehaviour
 				transform.localScale = new Vector3 (-1, 1, 1);
 			}
 		}
-		// Translate works in local space, so flipping localScale.x to -1 also flips the direction
-		// on screen.
+		// Translate follows the rotation but not the scale, so the flip only turns the sprite and
+		// the run is always to the left.
 		transform.Translate (Vector2.left * Time.deltaTime);
 	}
 

@@ -79,7 +79,7 @@ public class MoveFollowTransform : MonoBehaviour
 
 
 
-    //when object dete the player
+    //When a bullet or the player enters
     private void OnTriggerEnter2D(Collider2D other){
         // Hits count only while the player is lying. Each counted hit consumes the bullet, and the
         // third one destroys this object.
