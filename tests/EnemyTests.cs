@@ -85,8 +85,8 @@ public class EnemyTests
 		return m;
 	}
 
-	[Fact] // 14: type 2 runs, type 8 aims once its bound is left, a bomber drops bombs, a player bullet kills
-	public void EnemyMap2Job()
+	[Fact] // Type 2 runs, type 8 aims once its bound is left, a bomber drops bombs, a player bullet kills
+	public void EnemyMap2RunsAimsBombsAndDies()
 	{
 		GameObject p = Scene.Level(1);
 		EnemyMap2 run = E2(2, 3, 2), aim = E2(8, 2, 0, true), bomb = E2(3, -1, 2, false, true);
@@ -106,7 +106,7 @@ public class EnemyTests
 		Assert.Single(On("Effect"));
 	}
 
-	[Fact] // 14: type 7 (Start) and type 1 (landing) stop at their hidden coroutines
+	[Fact] // Type 7 (Start) and type 1 (landing) stop at their hidden coroutines
 	public void EnemyMap2Hidden()
 	{
 		Scene.Level(1);
@@ -120,7 +120,7 @@ public class EnemyTests
 		Assert.Equal(0, S(e1));
 	}
 
-	[Fact] // 14: a power capsule hit by a player bullet drops its pickup pushed left
+	[Fact] // A power capsule hit by a player bullet drops its pickup pushed left
 	public void EnemyMap2PowerUp()
 	{
 		Scene.Level(1);
@@ -133,7 +133,7 @@ public class EnemyTests
 		Assert.True(pick.GetComponent<Rigidbody2D>().velocity.x < 0);
 	}
 
-	[Fact] // 14: OnDestroyObj kills every EnemyMap2, skipping one already destroyed
+	[Fact] // OnDestroyObj kills every EnemyMap2, skipping one already destroyed
 	public void EnemyMap2DestroyAll()
 	{
 		Scene.Level(1);
@@ -147,8 +147,8 @@ public class EnemyTests
 		Assert.Equal(3, On("Effect").Count);
 	}
 
-	[Fact] // 15: a visible turret fires, SpawBullet sends its bullet along posY, a hit while firing kills
-	public void TurretJob()
+	[Fact] // A visible turret fires, SpawBullet sends its bullet along posY, a hit while firing kills
+	public void TurretFiresWhileVisibleDiesWhileOpen()
 	{
 		Scene.Level(1);
 		EnemyMap3 t = Turret(2);
@@ -166,8 +166,8 @@ public class EnemyTests
 		Assert.True(b.transform.position.x < 1.6f);
 	}
 
-	[Fact] // 16: faces the player and fires straight; three aimed shots, then the hidden pause; dies with its hop
-	public void NupJob()
+	[Fact] // Faces the player and fires straight; three aimed shots, then the hidden pause; dies with its hop
+	public void NupShooterFacesFiresAndDies()
 	{
 		GameObject p = Scene.Level(1);
 		EnemyNupShooting f = Nup(1, -4, 0), a = Nup(2, 2, 1);
@@ -194,8 +194,8 @@ public class EnemyTests
 		Assert.Equal(0, an.stateHash);
 	}
 
-	[Fact] // 17: a spawned runner runs at the player, can be killed once out of its bound
-	public void RunnerJob()
+	[Fact] // A spawned runner runs at the player, can be killed once out of its bound
+	public void RunnerRunsAtPlayerDiesOutOfBound()
 	{
 		Scene.Level(1);
 		Scene.Trigger(RR, 4, -1, 1, 3);
@@ -211,7 +211,7 @@ public class EnemyTests
 		Assert.Single(On("Effect"));
 	}
 
-	[Theory] // 17: Jump turns (0) or hops low (1) or high (2) by the random draw
+	[Theory] // Jump turns (0) or hops low (1) or high (2) by the random draw
 	[InlineData(3, 0f)] [InlineData(5, .3f)] [InlineData(4, 1.2f)]
 	public void RunnerJump(int seed, float height)
 	{
@@ -227,7 +227,7 @@ public class EnemyTests
 		Assert.Equal(height == 0, r.transform.position.x > at.x);
 	}
 
-	[Fact] // 17: on level 3 the runner's fire stops at its hidden coroutine
+	[Fact] // On level 3 the runner's fire stops at its hidden coroutine
 	public void RunnerLevel3()
 	{
 		Scene.Level(3);
@@ -238,7 +238,7 @@ public class EnemyTests
 		Assert.Equal(H("VywELUI9XA=="), S(On("Runner")[0].transform));
 	}
 
-	[Theory] // 17: a runner leaves only at the bound it runs into
+	[Theory] // A runner leaves only at the bound it runs into
 	[InlineData(RL, 1f, true)] [InlineData(RR, 1f, false)] [InlineData(RR, -4.6f, true)] [InlineData(RL, -4.6f, false)]
 	[InlineData(RL, 0f, true)] // spawned already in the bound: Start subscribes before the first physics
 	public void RunnerBounds(string tag, float x, bool removed)
@@ -250,8 +250,8 @@ public class EnemyTests
 		Assert.Equal(removed, r == null);
 	}
 
-	[Fact] // 18: the arm slides in, swings, fires Boss3 bullets while ready, stops at step 19, DestroyHand
-	public void TayJob()
+	[Fact] // The arm slides in, swings, fires Boss3 bullets while ready, stops at step 19, DestroyHand
+	public void ArmSlidesSwingsFiresAndBreaks()
 	{
 		GameObject p = Scene.Level(1);
 		GameContext.isReady = false;
@@ -295,8 +295,8 @@ public class EnemyTests
 		return m;
 	}
 
-	[Fact] // 19: the bomb follows pos1, pos2, pos3 and kills the player in range at the end, then resets
-	public void MoveBombJob()
+	[Fact] // The bomb follows pos1, pos2, pos3 and kills the player in range at the end, then resets
+	public void BombPathKillsPlayerInRange()
 	{
 		GameObject p = Scene.Level(2);
 		p.layer = 11;
@@ -309,7 +309,7 @@ public class EnemyTests
 		Assert.False(m.parentObj.activeSelf);
 	}
 
-	[Fact] // 19: the right path ends out of range (no kill); OnDestroyObj resets a bomb midway
+	[Fact] // The right path ends out of range (no kill); OnDestroyObj resets a bomb midway
 	public void MoveBombMissAndReset()
 	{
 		Scene.Level(2).layer = 11;
@@ -324,8 +324,8 @@ public class EnemyTests
 		Assert.False(b.parentObj.activeSelf);
 	}
 
-	[Fact] // 20: the roller moves down, plays its band clip, dies on the third hit while the player lies
-	public void RollerJob()
+	[Fact] // The roller moves down, plays its band clip, dies on the third hit while the player lies
+	public void RollerDiesOnThirdHitWhileLying()
 	{
 		Scene.Level(2);
 		R(2.1f);
@@ -340,7 +340,7 @@ public class EnemyTests
 		Assert.Single(On("Effect"));
 	}
 
-	[Theory] // 20: clip by height band, none above -0.15
+	[Theory] // Clip by height band, none above -0.15
 	[InlineData(0f, null)] [InlineData(-.3f, "QTYIBlV6")] [InlineData(-.6f, "QTYIBlV7")] [InlineData(-1.2f, "QTYIBlV8")]
 	public void RollerBands(float y, string clip)
 	{
@@ -350,7 +350,7 @@ public class EnemyTests
 		Assert.Equal(clip == null ? 0 : H(clip), S(m));
 	}
 
-	[Theory] // 20: touching a standing player kills only below y -1.5
+	[Theory] // Touching a standing player kills only below y -1.5
 	[InlineData(-1.6f, true)] [InlineData(-1.4f, false)]
 	public void RollerTouch(float y, bool kills)
 	{

@@ -23,7 +23,7 @@ public class LevelObjectTests
 		return m;
 	}
 
-	// 21: patrols between its points; leaving view removes it (here its parent) only once the player is above its start y
+	// Patrols between its points; leaving view removes it (here its parent) only once the player is above its start y
 	[Fact]
 	public void MoveToPosPatrolsAndGoesOncePassed()
 	{
@@ -39,7 +39,7 @@ public class LevelObjectTests
 		Assert.True(ahead != null);
 	}
 
-	// 22: orbits until GetAngle reads 90, then stops nudged +0.13 and RotateAroundObj bobs 0.25 about its start
+	// Orbits until GetAngle reads 90, then stops nudged +0.13 and RotateAroundObj bobs 0.25 about its start
 	[Fact]
 	public void MoveAroundObjStopsAt90AndStartsRotateAroundObj()
 	{
@@ -63,7 +63,7 @@ public class LevelObjectTests
 		Assert.InRange(ys.Max(), 0.2f, 0.25f);
 	}
 
-	// 23: the capsule's sine path: x advances 3/s bobbing 1.2 in y, or (isAxisY) y rises 1.5/s swaying 2 in x
+	// The capsule's sine path: x advances 3/s bobbing 1.2 in y, or (isAxisY) y rises 1.5/s swaying 2 in x
 	[Fact]
 	public void MoveItemPowerFollowsSinePathOnXOrY()
 	{
@@ -78,7 +78,7 @@ public class LevelObjectTests
 		Assert.Equal(2.5f, y.transform.position.y, 3);
 	}
 
-	// 24: a player bullet kills the flying capsule, which drops the pickup of its flag, pushed left
+	// A player bullet kills the flying capsule, which drops the pickup of its flag, pushed left
 	[Fact]
 	public void CapsuleDropsItsPickupForcedLeft()
 	{
@@ -90,7 +90,7 @@ public class LevelObjectTests
 		Assert.True(Drop(5).isForceLeft);
 	}
 
-	// 24: the first set flag in the order R, M, S, L, F, B picks the pickup; none set: NullReferenceException
+	// The first set flag in the order R, M, S, L, F, B picks the pickup; none set: NullReferenceException
 	[Theory]
 	[InlineData("RMSLFB", 1)]
 	[InlineData("MSLFB", 2)]
@@ -128,7 +128,7 @@ public class LevelObjectTests
 		return s;
 	}
 
-	// 24: SuportPlayer: type 2 releases on any hit, others only while open; forces by level, type and needAddForce; once only
+	// SuportPlayer: type 2 releases on any hit, others only while open; forces by level, type and needAddForce; once only
 	[Theory]
 	[InlineData(1, 2, true, true, 200, 0, 0)]
 	[InlineData(1, 1, false, true, 230, 0, 0)]
@@ -152,7 +152,7 @@ public class LevelObjectTests
 		Assert.Equal(fy, be.forceY);
 	}
 
-	// 24: a seen type 1 box is removed when it leaves view; other types stay
+	// A seen type 1 box is removed when it leaves view; other types stay
 	[Fact]
 	public void SeenType1BoxGoesOnLeavingView()
 	{
@@ -165,7 +165,7 @@ public class LevelObjectTests
 		Assert.True(b != null);
 	}
 
-	// 25: a stone every 3 s while visible; leaving view removes the spawner only once the player is above it
+	// A stone every 3 s while visible; leaving view removes the spawner only once the player is above it
 	[Fact]
 	public void SpawStoneSpawnsEvery3sAndGoesOncePassed()
 	{
@@ -199,7 +199,7 @@ public class LevelObjectTests
 		return s;
 	}
 
-	// 26: the shake jitters x; the fall's hidden start is logged and the stone stays; the ground bounces it only while needTrigger
+	// The shake jitters x; the fall's hidden start is logged and the stone stays; the ground bounces it only while needTrigger
 	[Fact]
 	public void StoneShakesButHiddenFallNeverStarts()
 	{
@@ -229,7 +229,7 @@ public class LevelObjectTests
 		}
 	}
 
-	// 26: six player-bullet hits leave the stone; the seventh gives 500 points and its effect and removes it
+	// Six player-bullet hits leave the stone; the seventh gives 500 points and its effect and removes it
 	[Fact]
 	public void StoneDiesOnSeventhHit()
 	{
@@ -247,7 +247,7 @@ public class LevelObjectTests
 		Assert.Equal(1, Scene.Active("Effect"));
 	}
 
-	// 27: scales x and moves x by the screen aspect against 960x640
+	// Scales x and moves x by the screen aspect against 960x640
 	[Fact]
 	public void ScaleItemScalesByScreenAspect()
 	{
@@ -263,7 +263,7 @@ public class LevelObjectTests
 		Assert.Equal(r, g.transform.localPosition.x, 4);
 	}
 
-	// 28: SetAnimWater shows and hides its tilemap
+	// SetAnimWater shows and hides its tilemap
 	[Fact]
 	public void SetAnimWaterShowsAndHidesTilemap()
 	{
@@ -278,7 +278,7 @@ public class LevelObjectTests
 		Assert.False(t.IsVisible);
 	}
 
-	// 29: SoundManager plays through PlaySound unless statesound is 1; muteSound stops it
+	// SoundManager plays through PlaySound unless statesound is 1; muteSound stops it
 	[Theory]
 	[InlineData(0, true)]
 	[InlineData(1, false)]
@@ -294,7 +294,7 @@ public class LevelObjectTests
 		Assert.False(Scene.audio.isPlaying);
 	}
 
-	// 30: PlayerShooting fires one pooled M bullet from posBullet, or one from each point, at the player fire rate
+	// PlayerShooting fires one pooled M bullet from posBullet, or one from each point, at the player fire rate
 	[Fact]
 	public void PlayerShootingFiresPooledMBullets()
 	{
@@ -312,7 +312,7 @@ public class LevelObjectTests
 		Assert.Equal(4, Scene.Active("BulletM"));
 	}
 
-	// 30: F held plays the fire state and fires from each point (an empty pool stops the rest); release plays the other state
+	// F held plays the fire state and fires from each point (an empty pool stops the rest); release plays the other state
 	[Fact]
 	public void TestObjectPoolingFiresWhileFHeld()
 	{
@@ -332,7 +332,7 @@ public class LevelObjectTests
 		Assert.Equal(Animator.StringToHash("WyYFFw=="), an.stateHash);
 	}
 
-	// 31: kills add up in the score; MinusLife respawns the player while lives remain, then the game is over
+	// Kills add up in the score; MinusLife respawns the player while lives remain, then the game is over
 	[Fact]
 	public void ScoreAddsUpAndLivesEndInGameOver()
 	{

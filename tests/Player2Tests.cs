@@ -12,7 +12,7 @@ public class Player2Tests
 	static Bullet[] Shots(string n) => Probe.all.Where(g => g.activeInHierarchy && g.name == n + "(Clone)").Select(g => g.GetComponent<Bullet>()).ToArray();
 	static void Near(Vector3 a, Vector3 b) => Assert.True((a - b).magnitude < 1e-4f, a + " != " + b);
 
-	[Fact] // 11: right/left move, up shockwaves (no fire), climbs once the door falls, then next door and jump
+	[Fact] // Right/left move, up shockwaves (no fire), climbs once the door falls, then next door and jump
 	public void StickMovesShockwavesClimbs()
 	{
 		GameObject p = Scene.Level(2);
@@ -48,7 +48,7 @@ public class Player2Tests
 		Assert.Equal(-1.95f, p.transform.position.y, 3);
 	}
 
-	[Theory] // 11: 45..130 moves right, -130..-45 left; up and down do not move sideways
+	[Theory] // 45..130 moves right, -130..-45 left; up and down do not move sideways
 	[InlineData(50, 1)] [InlineData(125, 1)] [InlineData(-50, -1)] [InlineData(-125, -1)]
 	[InlineData(40, 0)] [InlineData(-40, 0)] [InlineData(135, 0)] [InlineData(-135, 0)]
 	public void StickAngles(float deg, int dir)
@@ -60,7 +60,7 @@ public class Player2Tests
 		Assert.Equal(dir, Math.Sign(MathF.Round(p.transform.position.x, 3)));
 	}
 
-	[Fact] // 12: idle fire sends one pooled bullet from posBullet toward the corridor's end at speed 5
+	[Fact] // Idle fire sends one pooled bullet from posBullet toward the corridor's end at speed 5
 	public void FireAimsAtCorridorEnd()
 	{
 		GameObject p = Scene.Level(2);
@@ -72,7 +72,7 @@ public class Player2Tests
 		Assert.Equal(5, b.speed); Assert.Equal("fire", Scene.audio.clip.name);
 	}
 
-	[Fact] // 12: held fire shoots once per fireRatePlayer though idle Update calls Fire twice a frame
+	[Fact] // Held fire shoots once per fireRatePlayer though idle Update calls Fire twice a frame
 	public void FireRate()
 	{
 		GameObject p = Scene.Level(2);
@@ -84,7 +84,7 @@ public class Player2Tests
 		Assert.Equal(2, Scene.Active("Bullet"));
 	}
 
-	[Theory] // 12: firing from an empty pool is ignored, the S spread too
+	[Theory] // Firing from an empty pool is ignored, the S spread too
 	[InlineData(false, "fire")] [InlineData(true, "fireS")]
 	public void FireFromEmptyPool(bool s, string clip)
 	{
@@ -95,7 +95,7 @@ public class Player2Tests
 		Assert.Equal(clip, Scene.audio.clip.name);
 	}
 
-	[Fact] // 12: at door 6 bullets fly straight up at the prefab's speed
+	[Fact] // At door 6 bullets fly straight up at the prefab's speed
 	public void FireUpAtDoor6()
 	{
 		GameObject p = Scene.Level(2);
@@ -107,7 +107,7 @@ public class Player2Tests
 		Near(Vector3.up, b.vectorMove); Assert.Equal(6, b.speed);
 	}
 
-	[Fact] // 12: S fires one M bullet per spread point, with its rotation, aimed from posBulletS
+	[Fact] // S fires one M bullet per spread point, with its rotation, aimed from posBulletS
 	public void SpreadS()
 	{
 		GameObject p = Scene.Level(2);
@@ -123,7 +123,7 @@ public class Player2Tests
 		Assert.Equal("fireS", Scene.audio.clip.name);
 	}
 
-	[Theory] // 12: L sets its rate (0.3 with R, else 0.4), then its hidden coroutine stops it: no L bullet
+	[Theory] // L sets its rate (0.3 with R, else 0.4), then its hidden coroutine stops it: no L bullet
 	[InlineData(false, 0.4f)] [InlineData(true, 0.3f)]
 	public void FireLHidden(bool r, float rate)
 	{
@@ -135,7 +135,7 @@ public class Player2Tests
 		Assert.Equal("fireL", Scene.audio.clip.name);
 	}
 
-	[Fact] // 13: an enemy bullet kills; the teardown's hidden name stops it: no life taken, no respawn
+	[Fact] // An enemy bullet kills; the teardown's hidden name stops it: no life taken, no respawn
 	public void EnemyBulletKills()
 	{
 		GameObject p = Scene.Level(2);
@@ -148,7 +148,7 @@ public class Player2Tests
 		Assert.Equal(3, Scene.gm.lives); Assert.True(p != null); Assert.Same(p, GameManager.staticPlayer);
 	}
 
-	[Theory] // 13: lying (stick down) or jumping (A) dodges before door 6; door 6 always kills; immortal the first 2 s
+	[Theory] // Lying (stick down) or jumping (A) dodges before door 6; door 6 always kills; immortal the first 2 s
 	[InlineData(1, 1, 2.1f, false)] [InlineData(2, 1, 2.1f, false)]
 	[InlineData(1, 6, 2.1f, true)] [InlineData(2, 6, 2.1f, true)] [InlineData(0, 1, 1f, false)]
 	public void DeathRule(int pose, int door, float wait, bool dies)
@@ -164,7 +164,7 @@ public class Player2Tests
 		Assert.Equal(dies, GameContext.playerDie);
 	}
 
-	[Fact] // 13: the last door won: walk left to x -2.9, climb to y 2 (hidden line printed), padle shown
+	[Fact] // The last door won: walk left to x -2.9, climb to y 2 (hidden line printed), padle shown
 	public void WinWalksAndClimbs()
 	{
 		GameObject p = Scene.Level(2);

@@ -51,7 +51,7 @@ public class PlayerLevelTests
 		return Scene.Active("Pickup4");
 	}
 
-	[Fact] // job 6: level-1 spawn box, loop boxes, item power boxes, stop box
+	[Fact] // Level-1 spawn box, loop boxes, item power boxes, stop box
 	public void Level1SpawnBoxes()
 	{
 		GameObject p = Scene.Level(1);
@@ -90,7 +90,7 @@ public class PlayerLevelTests
 		Assert.Equal(left, Scene.gpc.isSpawEnmLoopLeft);
 	}
 
-	[Fact] // job 6: climb nudge, bridge pieces blown in turn, camera box (stick off), complete box stops the dying
+	[Fact] // Climb nudge, bridge pieces blown in turn, camera box (stick off), complete box stops the dying
 	public void Level1StageBoxes()
 	{
 		GameObject p = Scene.Level(1);
@@ -119,7 +119,7 @@ public class PlayerLevelTests
 		Assert.True(Scene.gm.lives == 3 && p != null);
 	}
 
-	[Fact] // job 7: level-3 platform ride, spawn boxes, loop and follow-pos boxes, stop, power box, camera box
+	[Fact] // Level-3 platform ride, spawn boxes, loop and follow-pos boxes, stop, power box, camera box
 	public void Level3Boxes()
 	{
 		GameObject p = Scene.Level(3);
@@ -151,7 +151,7 @@ public class PlayerLevelTests
 		Assert.Equal(Scene.cam.endPosMap3, Scene.cam.transform.position);
 	}
 
-	[Theory] // job 7: a falling stone kills once spawn immortality is over; a resting one never
+	[Theory] // A falling stone kills once spawn immortality is over; a resting one never
 	[InlineData(true, 2.1f, true)]
 	[InlineData(false, 2.1f, false)]
 	[InlineData(true, 0f, false)]
@@ -169,7 +169,7 @@ public class PlayerLevelTests
 		Assert.Equal(dies, GameContext.playerDie);
 	}
 
-	[Fact] // job 8: immortal after spawning; death takes a life after 1.5 s, player back at the born point; then game over
+	[Fact] // Immortal after spawning; death takes a life after 1.5 s, player back at the born point; then game over
 	public void DeathAndRespawn()
 	{
 		GameObject p = Scene.Level(1, 2);
@@ -225,7 +225,7 @@ public class PlayerLevelTests
 		Assert.Equal(by, Scene.gm.posPlayerBornMap3.y, 3);
 	}
 
-	[Fact] // job 9: MoveToEndGame turns right to run; JumpToEndGame completes the level, walks on, rises (from the air)
+	[Fact] // MoveToEndGame turns right to run; JumpToEndGame completes the level, walks on, rises (from the air)
 	public void EndOfLevel()
 	{
 		GameObject p = Scene.Level(1);
@@ -248,7 +248,7 @@ public class PlayerLevelTests
 		Assert.True(p.transform.position.y > 0.5f);
 	}
 
-	[Fact] // job 10: the shot capsule drops its R pickup pushed left; the player's own bullet opens a SuportPlayer box, its pickup lands and stays, walking to it sets the weapon
+	[Fact] // The shot capsule drops its R pickup pushed left; the player's own bullet opens a SuportPlayer box, its pickup lands and stays, walking to it sets the weapon
 	public void WeaponPickups()
 	{
 		GameObject p = Scene.Level(1);

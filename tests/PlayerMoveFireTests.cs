@@ -33,7 +33,7 @@ public class PlayerMoveFireTests
 		return b.vectorMove * Math.Sign(b.speed);
 	}
 
-	// Job 1: the stick moves and faces the player; releasing it stops him on the ground.
+	// The stick moves and faces the player; releasing it stops him on the ground.
 	[Fact]
 	public void StickMovesFacesAndReleaseStops()
 	{
@@ -81,7 +81,7 @@ public class PlayerMoveFireTests
 		Assert.Equal(H(state), State(p));
 	}
 
-	// Job 2: left arrow with S moves and fires left, up with S fires up, A jumps.
+	// Left arrow with S moves and fires left, up with S fires up, A jumps.
 	[Fact]
 	public void KeyboardMovesAimsFiresAndJumps()
 	{
@@ -96,7 +96,7 @@ public class PlayerMoveFireTests
 		Assert.True(Pos(p).y > 0);
 	}
 
-	// Job 3: a jump lands with its sound; lying plus jump drops through a one-way platform.
+	// A jump lands with its sound; lying plus jump drops through a one-way platform.
 	[Fact]
 	public void JumpLandsAndLyingDropsThroughOneWay()
 	{
@@ -116,7 +116,7 @@ public class PlayerMoveFireTests
 		Assert.Equal(-1, Pos(p).y, 2);
 	}
 
-	// Job 4: each weapon takes its bullets from its own pool, with its sound.
+	// Each weapon takes its bullets from its own pool, with its sound.
 	[Theory]
 	[InlineData(1, "Bullet", 1, "fire")]
 	[InlineData(2, "BulletM", 1, "fire")]
@@ -132,7 +132,7 @@ public class PlayerMoveFireTests
 		Assert.Equal(clip, Scene.audio.clip.name);
 	}
 
-	// Job 4, L: the shot sets its rate and stops at its hidden coroutine; no L bullet comes out.
+	// The L shot sets its rate and stops at its hidden coroutine; no L bullet comes out.
 	[Theory]
 	[InlineData(false, 0.4f)]
 	[InlineData(true, 0.25f)]
@@ -185,7 +185,7 @@ public class PlayerMoveFireTests
 		Assert.DoesNotContain("Exception", log);
 	}
 
-	// Job 5: water swims, down dives (enemy bullets and keyboard left ignored), leaving water ends it.
+	// Water swims, down dives (enemy bullets and keyboard left ignored), leaving water ends it.
 	[Fact]
 	public void WaterSwimDiveAndLeave()
 	{
@@ -205,7 +205,7 @@ public class PlayerMoveFireTests
 		Assert.Equal(H("YDcH"), State(p));
 	}
 
-	// Job 5: an up diagonal in water ends the dive, so an enemy bullet kills again.
+	// An up diagonal in water ends the dive, so an enemy bullet kills again.
 	[Theory]
 	[InlineData(45)]
 	[InlineData(-45)]
@@ -221,7 +221,7 @@ public class PlayerMoveFireTests
 		Assert.True(GameContext.playerDie);
 	}
 
-	// Issue example: a bullet fired left twice from the same pool still flies left.
+	// A bullet fired left twice from the same pool still flies left.
 	[Fact]
 	public void ReusedBulletFiredLeftStillFliesLeft()
 	{
