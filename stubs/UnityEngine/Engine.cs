@@ -125,8 +125,6 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
 		// Host side: the hash of the state last played.
 		public int stateHash { get; private set; }
 
@@ -144,10 +142,8 @@ namespace UnityEngine
 
 		public void Play(string stateName) => stateHash = StringToHash(stateName);
 		public void Play(int stateNameHash) => stateHash = stateNameHash;
-		public void SetFloat(string name, float value) => floats[name] = value;
-
-		// Host side.
-		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+		// No state machine here reads the parameter.
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class AudioClip : Object { }

@@ -78,11 +78,10 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float mass = 1f;
-		public float gravityScale = 1f;
 		public bool isKinematic;
 
-		public void AddForce(Vector2 force) => velocity += force / mass * 0.02f;
+		// One fixed step (0.02 s) of the force on a unit mass.
+		public void AddForce(Vector2 force) => velocity += force * 0.02f;
 	}
 
 	public static class Physics2D
@@ -184,7 +183,7 @@ namespace UnityEngine
 		// Gravity, velocity, and landing on the top of the first solid collider it overlaps: a landed body rests.
 		static void Fall(Rigidbody2D body, List<Collider2D> live, float dt)
 		{
-			body.velocity += new Vector2(0, -9.81f) * body.gravityScale * dt;
+			body.velocity += new Vector2(0, -9.81f) * dt;
 			body.transform.position += (Vector3)(body.velocity * dt);
 			foreach (Collider2D own in body.gameObject.components.OfType<Collider2D>().Where(c => c.IsLive && !c.isTrigger).ToList())
 				foreach (Collider2D other in live)
